@@ -30,9 +30,13 @@ namespace TodoTool {
         /// While this is above zero, BeforeCheck lets every check change through without asking.
         /// </summary>
         private int updateStatiLock;
+        private IntPtr nextClipboardViewer; // the window after this one in the clipboard viewer chain
+        private bool clipboardMonitorRegistered;
 
         public FormMain() {
             InitializeComponent();
+            // Mono sizes a tool strip text box to its text; the minimum keeps the designed width.
+            toolStripTextBoxSearch.TextBox.MinimumSize = toolStripTextBoxSearch.Size;
             RegisterClipboardMonitor();
             UpdateSideBarControls();
         }
@@ -67,6 +71,8 @@ namespace TodoTool {
                 FocusNode(todoList.LastFocusedId);
                 UpdateButtons();
             }
+            // Autosave runs from here on, once there is a list.
+            timer.Start();
         }
 
         private void FormMain_FormClosed(object sender, FormClosedEventArgs e) {
@@ -441,7 +447,7 @@ namespace TodoTool {
             TodoItem todoItem = e.Node.Tag as TodoItem;
             // Keeps the model status in step with the checkbox, then recomputes every ancestor
             // from its children.
-            todoItem.Status = e.Node.Checked ? TodoItemStatus.Done : TodoItemStatus.NotDone;
+            todoItem.Status = e.Node.Checked ? TodoItemStatus.Done : TodoItemStatus.Open;
             UpdateParentChain(e.Node.Parent);
         }
 
@@ -490,14 +496,34 @@ namespace TodoTool {
 
         protected override void WndProc(ref Message m) {
             switch (m.Msg) {
-
+                case (int)Win32.Msgs.WM_DRAWCLIPBOARD:
+                    UpdatePasteButton();
+                    Win32.Functions.SendMessage(nextClipboardViewer, m.Msg, m.WParam, m.LParam);
+                    break;
+                case (int)Win32.Msgs.WM_CHANGECBCHAIN:
+                    // The viewer after this one leaves the chain: keep the one after it instead.
+                    if (m.WParam == nextClipboardViewer) {
+                        nextClipboardViewer = m.LParam;
+                    }
+                    else {
+                        Win32.Functions.SendMessage(nextClipboardViewer, m.Msg, m.WParam, m.LParam);
+                    }
+                    break;
             }
             base.WndProc(ref m);
         }
 
-        private void RegisterClipboardMonitor() { }
+        private void RegisterClipboardMonitor() {
+            if (clipboardMonitorRegistered) return;
+            nextClipboardViewer = Win32.Functions.SetClipboardViewer(this.Handle);
+            clipboardMonitorRegistered = true;
+        }
 
-        private void UnregisterClipboardMonitor() { }
+        private void UnregisterClipboardMonitor() {
+            if (!clipboardMonitorRegistered) return;
+            Win32.Functions.ChangeClipboardChain(this.Handle, nextClipboardViewer);
+            clipboardMonitorRegistered = false;
+        }
 
         private void FillTreeView() {
             // Keeps the item rather than the node, because every node is recreated below.
@@ -699,6 +725,7 @@ namespace TodoTool {
             else {
                 MessageBox.Show(string.Format(rm.GetString("Error_CannotLoad"), filename), rm.GetString("Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 todoList.Clear();
+                FillTreeView();
                 // A file that fails to load drops out of the recent list.
                 mru.Remove(filename);
             }
@@ -749,7 +776,7 @@ namespace TodoTool {
                 TodoItem todoItem = node.Tag as TodoItem;
                 if (todoItem.Items.Count > 0) {
                     bool allChildrenDone = todoItem.Items.AreAllDone(false);
-                    todoItem.Status = allChildrenDone ? TodoItemStatus.Done : TodoItemStatus.NotDone;
+                    todoItem.Status = allChildrenDone ? TodoItemStatus.Done : TodoItemStatus.Open;
                     node.Checked = allChildrenDone;
                 }
                 node = node.Parent;
@@ -844,6 +871,7 @@ namespace TodoTool {
             TreeNode node = new TreeNode();
             node.Text = newItem.Text;
             node.Tag = newItem;
+            node.Checked = newItem.Status == TodoItemStatus.Done;
             // The node and the model item are added to matching parents so the tree and the list
             // stay parallel.
             if (parentNode != null) {
@@ -867,6 +895,7 @@ namespace TodoTool {
             TreeNode node = new TreeNode();
             node.Text = newItem.Text;
             node.Tag = newItem;
+            node.Checked = newItem.Status == TodoItemStatus.Done;
             if (parentNode != null) {
                 parentNode.Nodes.Add(node);
                 (parentNode.Tag as TodoItem).Items.Add(newItem);
@@ -898,6 +927,7 @@ namespace TodoTool {
                 TreeNode node = new TreeNode();
                 node.Text = subItem.Text;
                 node.Tag = subItem;
+                node.Checked = subItem.Status == TodoItemStatus.Done;
                 parentNode.Nodes.Add(node);
                 // Recomputes the ancestors each time a pasted child is attached.
                 UpdateParentChain(node.Parent);

@@ -190,7 +190,7 @@ namespace TodoTool
 
         private void checkBoxState_CheckedChanged(object sender, EventArgs e)
         {
-            this.todoItem.Status = this.checkBoxState.Checked ? TodoItemStatus.Done : TodoItemStatus.ToDo;
+            this.todoItem.Status = this.checkBoxState.Checked ? TodoItemStatus.Done : TodoItemStatus.Open;
             UpdateButtons();
         }
 
