@@ -247,7 +247,7 @@ namespace TodoTool.Tests {
         }
 
         [Fact]
-        public void ClipboardMessageTurnsOnPasteButton() {
+        public void ClipboardViewerChainTurnsOnPasteButtonAndMendsItself() {
             using (FormMain form = Start()) {
                 Clipboard.Clear();
                 Call(form, "UpdateButtons");
@@ -260,6 +260,11 @@ namespace TodoTool.Tests {
                 Assert.False(paste.Enabled);
                 Call(form, "WndProc", Message.Create(form.Handle, 0x308, IntPtr.Zero, IntPtr.Zero));
                 Assert.True(paste.Enabled);
+
+                IntPtr next = Get<IntPtr>(form, "nextClipboardViewer");
+                Assert.NotEqual(form.Handle, next);
+                Call(form, "WndProc", Message.Create(form.Handle, 0x30D, next, (IntPtr)4711));
+                Assert.Equal((IntPtr)4711, Get<IntPtr>(form, "nextClipboardViewer"));
             }
         }
 
