@@ -17,11 +17,10 @@ namespace TodoTool.Tests {
         const BindingFlags Flags = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
 
         public static object Call(object target, string method, params object[] args) {
-            Type type = target as Type ?? target.GetType();
-            MethodInfo info = type.GetMethods(Flags).Single(m => m.Name == method && m.GetParameters().Length == args.Length
+            MethodInfo info = target.GetType().GetMethods(Flags).Single(m => m.Name == method && m.GetParameters().Length == args.Length
                 && m.GetParameters().Select((p, i) => args[i] == null || (p.ParameterType.IsByRef ? p.ParameterType.GetElementType() : p.ParameterType).IsInstanceOfType(args[i])).All(ok => ok));
             try {
-                return info.Invoke(target is Type ? null : target, args);
+                return info.Invoke(target, args);
             } catch (TargetInvocationException e) {
                 throw e.InnerException;
             }
