@@ -532,6 +532,8 @@ namespace TodoTool {
             treeViewTodoItems.BeginUpdate();
             try {
                 treeViewTodoItems.Nodes.Clear();
+                // Mono keeps the selection after Clear; the .NET Framework drops it.
+                treeViewTodoItems.SelectedNode = null;
                 FillTreeViewRecursive(null, todoList.Items);
             }
             finally {
@@ -675,6 +677,7 @@ namespace TodoTool {
             ClearSearch();
             CreateNewTodoList();
             FillTreeView();
+            UpdateCaption();
         }
 
         private void CreateNewTodoList() {

@@ -47,8 +47,8 @@ namespace TodoTool.Tests {
 
         [Fact]
         public void NewListAsksFirstWhenModified() {
-            using (FormMain form = Start()) {
-                Add(form, null, "Unsaved");
+            using (FormMain form = Start(SavedList("Garden"))) {
+                Add(form, Tree(form).Nodes[0], "Unsaved");
                 using (new Dialogs(Dialogs.Button("Cancel"), Dialogs.Button("No"))) {
                     Call(form, "toolStripButtonNewTodoList_Click", null, EventArgs.Empty);
                     Assert.Single(Tree(form).Nodes);
@@ -56,6 +56,16 @@ namespace TodoTool.Tests {
                 }
                 Assert.Empty(Tree(form).Nodes);
                 Assert.False(List(form).Modified);
+                Assert.Equal("TodoTool", form.Text);
+
+                using (new Dialogs(dialog => {
+                    Get<TextBox>(dialog, "textBoxText").Text = "Fresh item";
+                    Click(dialog, "OK");
+                })) {
+                    Call(form, "toolStripButtonNewItem_Click", null, EventArgs.Empty);
+                }
+                Assert.Equal(new[] { "Fresh item" }, Texts(Tree(form).Nodes));
+                Assert.Equal("Fresh item", List(form).Items.Cast<TodoItem>().Single().Text);
             }
         }
 
