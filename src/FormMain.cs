@@ -430,6 +430,7 @@ namespace TodoTool {
         }
 
         private void treeViewTodoItems_MouseDoubleClick(object sender, MouseEventArgs e) {
+            if (treeViewTodoItems.SelectedNode == null) return;
             EditTodoItem(treeViewTodoItems.SelectedNode);
         }
 

@@ -58,6 +58,8 @@ namespace TodoTool {
 			items = new TodoItems(null);
 			items.ModifiedChanged += new EventHandler(items_ModifiedChanged);
 			Filename = null;
+			lastLoadedVersion = CURRENT_VERSION;
+			lastFocusedId = null;
 			ClearModifiedRecursive();
 			Modified = false;
 		}
@@ -183,7 +185,7 @@ namespace TodoTool {
 				// The schema is looked up next to the executable: the startup path, then a
 				// separator, then the schema file name.
 				string schemaFileName = Path.DirectorySeparatorChar + SCHEMA_FILENAME;
-				using ( FileStream fs = new FileStream(filename, FileMode.Open) ) {
+				using ( FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read) ) {
 					XmlReaderSettings settings = new XmlReaderSettings();
 					settings.Schemas.Add(null, Application.StartupPath + schemaFileName);
 					// Validation happens while the reader parses the file, so a schema violation
@@ -195,6 +197,8 @@ namespace TodoTool {
 						xmlDoc.Load(reader);
 						xmlDoc.Validate(validationEventHandler);
 						TodoItems newItems = new TodoItems(null);
+						// The file is read into a fresh collection, which Load subscribes to once.
+						items = newItems;
 
 						// The root namespace decides the format; 1.0 files carry no item ids and
 						// no last focused attribute.

@@ -172,6 +172,7 @@ namespace TodoTool.Tests {
         [Fact]
         public void EditDialogAndRenameChangeItem() {
             using (FormMain form = Start()) {
+                Call(form, "treeViewTodoItems_MouseDoubleClick", null, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0));
                 TreeNode shop = Add(form, null, "Shop");
                 TreeNode milk = Add(form, shop, "Milk");
                 Tree(form).SelectedNode = shop;

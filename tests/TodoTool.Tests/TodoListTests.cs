@@ -26,6 +26,12 @@ namespace TodoTool.Tests {
             Assert.Equal(milk.Id + 1, loaded.CreateNewId());
             Assert.False(loaded.Modified);
             Assert.False(loaded.SavingWillUpgrade);
+
+            // Loading again, while another reader holds the file, replaces the items.
+            using (new FileStream(path, FileMode.Open, FileAccess.Read)) {
+                Assert.True(loaded.Load(path));
+            }
+            Assert.Single(loaded.Items);
         }
 
         [Fact]
