@@ -35,12 +35,11 @@ namespace TodoTool
             // The resource strings are format patterns with one placeholder for the product name
             // or version.
             this.Text = string.Format(FormAbout.rm.GetString("About"), Application.ProductName);
-            this.labelVersion.Text = string.Format(FormAbout.rm.GetString("Version"), Application.ProductVersion.ToString());
+            this.labelVersion.Text = string.Format(FormAbout.rm.GetString("Version"), Application.ProductVersion);
             this.labelCompany.Text = Application.CompanyName;
             this.labelProduct.Text = Application.ProductName;
 
             Assembly assembly = Assembly.GetEntryAssembly();
-            AssemblyName assemblyName = assembly.GetName();
 
             object[] customAttributes = assembly.GetCustomAttributes(typeof(AssemblyCopyrightAttribute), false);
             foreach (Attribute attribute in customAttributes)
