@@ -196,9 +196,8 @@ namespace TodoTool {
 						XmlDocument xmlDoc = new XmlDocument();
 						xmlDoc.Load(reader);
 						xmlDoc.Validate(validationEventHandler);
-						TodoItems newItems = new TodoItems(null);
 						// The file is read into a fresh collection, which Load subscribes to once.
-						items = newItems;
+						items = new TodoItems(null);
 
 						// The root namespace decides the format; 1.0 files carry no item ids and
 						// no last focused attribute.
@@ -523,7 +522,7 @@ namespace TodoTool {
 		private static bool StringToBool(string s) {
 			// Accepts "true" or "1"; every other value, including an empty attribute, reads as
 			// false.
-			return (s == "true" || s == "1") ? true : false;
+			return s == "true" || s == "1";
 		}
 
 		private static string BoolToString(bool b) {
