@@ -551,8 +551,8 @@ namespace TodoTool {
             }
         }
 
-        private void FillTreeViewRecursive(TreeNode parentNode, TodoItems todoList) {
-            foreach (TodoItem item in todoList) {
+        private void FillTreeViewRecursive(TreeNode parentNode, TodoItems items) {
+            foreach (TodoItem item in items) {
                 TreeNode node = new TreeNode();
                 node.Text = item.Text;
                 node.Tag = item;
@@ -969,7 +969,7 @@ namespace TodoTool {
         }
 
         private void CopyTodoItem(TreeNode node) {
-            DataFormats.Format tdi_clip_format = DataFormats.GetFormat(CLIPBOARD_DATAFORMAT_NAME);
+            DataFormats.Format todoItemFormat = DataFormats.GetFormat(CLIPBOARD_DATAFORMAT_NAME);
 
             // returns a formatted copy of the items data to keep the copy tool safe from modifications
             TodoItem item = new TodoItem(0, string.Empty);
@@ -982,7 +982,7 @@ namespace TodoTool {
 
             // use the settable data-object and .Set the data using a datatype
             DataObject d = new DataObject();
-            d.SetData(tdi_clip_format.Name, item);
+            d.SetData(todoItemFormat.Name, item);
             // true asks for the data to stay on the clipboard after the application exits.
             Clipboard.SetDataObject(d, true);
 
