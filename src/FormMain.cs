@@ -776,14 +776,13 @@ namespace TodoTool {
         }
 
         private void UpdateParentChain(TreeNode node) {
-            for (TreeNode pn = node; pn != null; pn = pn.Parent) {
+            for (; node != null; node = node.Parent) {
                 TodoItem todoItem = node.Tag as TodoItem;
                 if (todoItem.Items.Count > 0) {
                     bool allChildrenDone = todoItem.Items.AreAllDone(false);
                     todoItem.Status = allChildrenDone ? TodoItemStatus.Done : TodoItemStatus.Open;
                     node.Checked = allChildrenDone;
                 }
-                node = node.Parent;
             }
         }
 
