@@ -269,12 +269,12 @@ namespace TodoTool.Tests {
                 data.SetData(Get<string>(form, "CLIPBOARD_DATAFORMAT_NAME"), new TodoItem(1, "Milk"));
                 Clipboard.SetDataObject(data, true);
                 Assert.False(paste.Enabled);
-                Call(form, "WndProc", Message.Create(form.Handle, 0x308, IntPtr.Zero, IntPtr.Zero));
+                Call(form, "WndProc", Message.Create(form.Handle, (int)Win32.Msgs.WM_DRAWCLIPBOARD, IntPtr.Zero, IntPtr.Zero));
                 Assert.True(paste.Enabled);
 
                 IntPtr next = Get<IntPtr>(form, "nextClipboardViewer");
                 Assert.NotEqual(form.Handle, next);
-                Call(form, "WndProc", Message.Create(form.Handle, 0x30D, next, (IntPtr)4711));
+                Call(form, "WndProc", Message.Create(form.Handle, (int)Win32.Msgs.WM_CHANGECBCHAIN, next, (IntPtr)4711));
                 Assert.Equal((IntPtr)4711, Get<IntPtr>(form, "nextClipboardViewer"));
             }
         }
